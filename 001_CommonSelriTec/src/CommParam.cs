@@ -91,7 +91,7 @@ namespace Common.SelriTec
         }
 
         [JsonIgnore]
-        public override bool IsStructEntry => ((ICommParam)Parent)?.RawType == typeof(byte[]);
+        public override bool IsStructEntry => (Parent as ICommParam)?.RawType == typeof(byte[]);
 
         [JsonIgnore]
         public IConverter Converter

@@ -38,7 +38,7 @@ namespace Common.SelriTec
 
         #region [ISpecParam Implementations]
 
-        object ISpecParam.Value { get => Value; set => Value = (object)(T)value; }
+        object ISpecParam.Value { get => Value; set => Value = value; }
         object ISpecParam.RawValue { get => RawValue; set => RawValue = (T)value; }
         IEnumSet ISpecParam.EnumSet { get => EnumSet; set => EnumSet = (EnumSet<T>)value; }
         IEnumEntry ISpecParam.EnumEntry => EnumEntry;
