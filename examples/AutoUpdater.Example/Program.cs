@@ -21,7 +21,7 @@ namespace AutoUpdater.Example
                 Console.WriteLine($"Data version: {VersionUtility.GetDataReleaseNotes(PathUtility.GetDataVersionAbsolutePath(root)).LatestVersion}");
 
                 var files = Directory.GetFiles(root, "*", SearchOption.AllDirectories).OrderBy(x => x).Select(x => ToFileData(root, x)).ToList();
-                var versionFile = ToFileData(root, PathUtility.GetAppVersionAbsolutePath(root));
+                var versionFile = files.Single(x => x.IsEqualPath(PathUtility.GetRelativePath(root, PathUtility.GetAppVersionAbsolutePath(root))));
                 Console.WriteLine(JsonConvert.SerializeObject(new ReleaseData(versionFile, files), Formatting.Indented));
             }
         }

@@ -26,9 +26,8 @@ namespace CommonSelriTec.Example
 
             mode.ProjectValue = (byte)1;
             flags.OnlineValue = new byte[] { 0x01, 0x04 };
+            // Each OnlineValue write goes to the device and reads the value back from it.
             mode.OnlineValue = (byte)2;
-            flags.ReadOnlineValue();
-            mode.ReadOnlineValue();
             Print(root);
 
             var settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, Formatting = Formatting.Indented };

@@ -29,8 +29,9 @@ namespace MemoryDevice
 
         public byte[] Read(ICommInfo info)
         {
-            if (!_blocks.TryGetValue(((MemoryCommInfo)info).Address, out var block))
-                throw new TimeoutException($"No answer at address {((MemoryCommInfo)info).Address}.");
+            var address = ((MemoryCommInfo)info).Address;
+            if (!_blocks.TryGetValue(address, out var block))
+                throw new TimeoutException($"No answer at address {address}.");
 
             return block.ToArray();
         }
