@@ -116,6 +116,8 @@ namespace Tests
             Assert.Equal(Path.Combine(_root, "Data", "Version"), PathUtility.GetDataVersionAbsolutePath(_root));
             Assert.Equal(Path.Combine("Data", "Version"), PathUtility.GetRelativePath(_root, PathUtility.GetDataVersionAbsolutePath(_root)));
             Assert.Throws<FormatException>(() => PathUtility.GetRelativePath(_root, "/elsewhere/file"));
+            Assert.Equal(Path.Combine("Data", "Version"), PathUtility.GetRelativePath(_root + Path.DirectorySeparatorChar, PathUtility.GetDataVersionAbsolutePath(_root)));
+            Assert.Throws<FormatException>(() => PathUtility.GetRelativePath(_root, PathUtility.GetDataVersionAbsolutePath(_root + "2")));
         }
 
         [Fact]

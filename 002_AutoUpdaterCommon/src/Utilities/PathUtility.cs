@@ -26,7 +26,9 @@ namespace AutoUpdater.Common.Utilities
 
         public static string GetRelativePath(string basePath, string path)
         {
-            if (path.StartsWith(basePath))
+            basePath = basePath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            if (path.StartsWith(basePath) && path.Length > basePath.Length
+                && (path[basePath.Length] == Path.DirectorySeparatorChar || path[basePath.Length] == Path.AltDirectorySeparatorChar))
             {
                 return path.Substring(basePath.Length + 1);
             }
