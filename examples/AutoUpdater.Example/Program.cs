@@ -15,7 +15,7 @@ namespace AutoUpdater.Example
         {
             using (MutexUtility.CreateMutexInstance(MutexName))
             {
-                var root = Path.GetFullPath(args[0]).TrimEnd(Path.DirectorySeparatorChar);
+                var root = Path.GetFullPath(args[0]);
 
                 Console.WriteLine($"App version: {VersionUtility.GetAppReleaseNotes(PathUtility.GetAppVersionAbsolutePath(root)).LatestVersion}");
                 Console.WriteLine($"Data version: {VersionUtility.GetDataReleaseNotes(PathUtility.GetDataVersionAbsolutePath(root)).LatestVersion}");
