@@ -261,15 +261,15 @@ namespace Common.SelriTec
                 childrenPath = path.Substring(position + 1, path.Length - position - 1);
             }
 
-            var xParams = (from x in _children where x.Name == currentPath select x).ToArray();
+            var matches = (from x in _children where x.Name == currentPath select x).ToArray();
             // With duplicate names each match is tried in order, and the first one that resolves
             // the rest of the path wins.
-            foreach (var xParam in xParams)
+            foreach (var match in matches)
                 if (string.IsNullOrEmpty(childrenPath))
-                    return xParam;
+                    return match;
                 else
                 {
-                    var find = xParam.Find(childrenPath);
+                    var find = match.Find(childrenPath);
                     if (find != null)
                         return find;
                 }

@@ -92,8 +92,8 @@ namespace Common.SelriTec
                 {
                     if (IsStructEntry)
                     {
-                        var stringSpec = (StructSpecParam)Parent;
-                        return (T)GetStructEntryValue(typeof(T), stringSpec.RawValue);
+                        var structSpecParam = (StructSpecParam)Parent;
+                        return (T)GetStructEntryValue(typeof(T), structSpecParam.RawValue);
                     }
                     else
                         return _rawValue;
@@ -115,8 +115,8 @@ namespace Common.SelriTec
 
                     if (IsStructEntry)
                     {
-                        var stringSpec = (StructSpecParam)Parent;
-                        stringSpec.RawValue = SetStructEntryValue(stringSpec.RawValue, value);
+                        var structSpecParam = (StructSpecParam)Parent;
+                        structSpecParam.RawValue = SetStructEntryValue(structSpecParam.RawValue, value);
                     }
                     else
                     {

@@ -11,9 +11,9 @@ namespace AutoUpdater.Common.Utilities
         /// </summary>
         public static Mutex CreateMutexInstance(string mutexName)
         {
-            var mutex = new Mutex(true, mutexName, out var ret);
+            var mutex = new Mutex(true, mutexName, out var createdNew);
 
-            if (ret)
+            if (createdNew)
             {
                 return mutex;
             }

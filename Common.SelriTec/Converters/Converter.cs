@@ -25,9 +25,9 @@ namespace Common.SelriTec.Converters
                 // replaced.
                 throw;
             }
-            catch (Exception ae)
+            catch (Exception e)
             {
-                throw new SelriTecException(ae, ParameterCode.ConvertFailed, param.Name, value, ConvertedType.Name);
+                throw new SelriTecException(e, ParameterCode.ConvertFailed, param.Name, value, ConvertedType.Name);
             }
         }
 
@@ -45,9 +45,9 @@ namespace Common.SelriTec.Converters
             {
                 throw;
             }
-            catch (Exception ae)
+            catch (Exception e)
             {
-                throw new SelriTecException(ae, ParameterCode.ConvertFailed, param.Name, value, RawType.Name);
+                throw new SelriTecException(e, ParameterCode.ConvertFailed, param.Name, value, RawType.Name);
             }
         }
 
