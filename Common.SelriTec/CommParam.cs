@@ -314,7 +314,7 @@ namespace Common.SelriTec
                     else if (value.GetType() != typeof(T))
                     {
                         var converter = TypeDescriptor.GetConverter(typeof(T));
-                        ProjectRawValue = (T)converter.ConvertFrom(value); ;
+                        ProjectRawValue = (T)converter.ConvertFrom(value);
                     }
                     else
                         ProjectRawValue = (T)value;
@@ -371,7 +371,7 @@ namespace Common.SelriTec
                     else if (value.GetType() != typeof(T))
                     {
                         var converter = TypeDescriptor.GetConverter(typeof(T));
-                        OnlineRawValue = (T)converter.ConvertFrom(value); ;
+                        OnlineRawValue = (T)converter.ConvertFrom(value);
                     }
                     else
                         OnlineRawValue = (T)value;

@@ -198,7 +198,7 @@ namespace Common.SelriTec
                     else if (value != null && value.GetType() != typeof(T))
                     {
                         var converter = TypeDescriptor.GetConverter(typeof(T));
-                        RawValue = (T)converter.ConvertFrom(value); ;
+                        RawValue = (T)converter.ConvertFrom(value);
                     }
                     else
                         RawValue = (T)value;

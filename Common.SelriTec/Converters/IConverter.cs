@@ -10,7 +10,7 @@ namespace Common.SelriTec.Converters
     public interface IConverter
     {
         [JsonIgnore]
-        System.Type RawType { get; }
+        Type RawType { get; }
         [JsonIgnore]
         Type ConvertedType { get; }
 

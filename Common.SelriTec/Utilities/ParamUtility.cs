@@ -39,7 +39,7 @@ namespace Common.SelriTec.Utilities
             if (hex.Length % 2 != 0)
                 throw new FormatException(hex);
 
-            return Enumerable.Range(0, hex.Length / 2).Select(i => System.Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+            return Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
         }
 
         /// <summary>
