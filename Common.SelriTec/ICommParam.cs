@@ -59,7 +59,7 @@ namespace Common.SelriTec
 
         #region EnumSet
         /// <summary>
-        /// Write-only setters, presumably applied to both the online and the project side at once.
+        /// Write-only setters that apply to both the online and the project side at once.
         /// </summary>
         [JsonIgnore]
         IEnumSet EnumSet { set; }

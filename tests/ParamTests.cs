@@ -23,10 +23,10 @@ namespace Tests
             public void OnProjectValueChanged(IParam param) => Calls.Add("project " + param.Name);
         }
 
-        class Dictionary : ILocalizeConverter
+        class TableLocalizeConverter : ILocalizeConverter
         {
             readonly Dictionary<string, string> _texts;
-            public Dictionary(Dictionary<string, string> texts) => _texts = texts;
+            public TableLocalizeConverter(Dictionary<string, string> texts) => _texts = texts;
             public string this[string index] => _texts.TryGetValue(index, out var text) ? text : null;
             public string Localize(LocalizeTable table, string propertyName) => table.TryGetValue(propertyName, out var key) ? this[key] : null;
         }
@@ -162,7 +162,7 @@ namespace Tests
             mode.EnumSet = new EnumSet<byte>(new EnumEntry<byte>(0, "Off"), on);
             root.Children.Add(mode);
 
-            root.Localize(new Dictionary(new Dictionary<string, string>
+            root.Localize(new TableLocalizeConverter(new Dictionary<string, string>
             {
                 ["root.name"] = "Wurzel",
                 ["mode.description"] = "Betriebsart",
